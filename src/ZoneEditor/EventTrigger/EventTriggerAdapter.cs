@@ -137,8 +137,11 @@ namespace CommonAI.Zone.ZoneEditor.EventTrigger
             mLocalVarMap.Clear();
             foreach (var e in mData.LocalVars.Datas)
             {
-                object v = e.GetValue(this);
-                mLocalVarMap.Put(e.Key, v);
+                if (e != null)
+                {
+                    object v = e.GetValue(this);
+                    mLocalVarMap.Put(e.Key, v);
+                }
             }
         }
 
@@ -448,14 +451,12 @@ namespace CommonAI.Zone.ZoneEditor.EventTrigger
                 DoAction();
         }
 
-        /// <summary>
-        /// key and value are not stored, so TriggingStatusKey and TriggingStatusValue keep their
-        /// old values.
-        /// </summary>
         internal void onGenericUnitQuestStatusChanged(InstancePlayer unit, string quest, string key, string value)
         {
             TriggingUnit = unit;
             TriggingQuestID = quest;
+            TriggingStatusKey = key;
+            TriggingStatusValue = value;
             if (Test())
                 DoAction();
         }
@@ -541,13 +542,11 @@ namespace CommonAI.Zone.ZoneEditor.EventTrigger
         }
         #endregion
 
-        /// <summary>
-        /// TriggingItemTemplate is not updated here and may still hold a previous event's template.
-        /// </summary>
         internal void onTryPickItem(InstanceZone zone, InstanceUnit unit, InstanceItem item)
         {
             TriggingUnit = unit;
             TriggingItem = item;
+            TriggingItemTemplate = item.Info;
             if (Test())
                 DoAction();
         }

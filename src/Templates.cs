@@ -1,0 +1,14 @@
+namespace CommonAI.Zone
+{
+    public class TemplateManager
+    {
+    }
+
+    public class ItemTemplate
+    {
+    }
+
+    public class BuffTemplate
+    {
+    }
+}
