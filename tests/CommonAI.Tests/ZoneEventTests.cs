@@ -1,3 +1,4 @@
+using System;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
 using CommonAI.Zone.Instance.Formula;
@@ -53,17 +54,18 @@ namespace CommonAI.Tests
         public void ItemsFirePickAndInventoryEvents()
         {
             var sword = new ItemTemplate();
+            Func<EventTriggerAdapter, object> isSword = api => api.TriggingItemTemplate == sword;
             ZoneEvent[] events =
             {
-                On("try", new TryPickItemTrigger(), api => api.TriggingItem.X),
-                On("got", new UnitGotInstanceItemTrigger(), api => api.TriggingItemTemplate == sword),
+                On("try", new TryPickItemTrigger(), isSword),
+                On("got", new UnitGotInstanceItemTrigger(), isSword),
                 On("a.got", new SpecifyUnitGotInstanceItemTrigger { UnitName = "a" }, api => api.TriggingItem.X),
-                On("inv", new UnitGotInventoryItemTrigger(), api => api.TriggingItemTemplate == sword),
-                On("a.inv", new SpecifyUnitGotInventoryItemTrigger { UnitName = "a" }, api => api.TriggingUnit.Name),
-                On("lost", new UnitLostInventoryItemTrigger(), api => api.TriggingItemTemplate == sword),
-                On("a.lost", new SpecifyUnitLostInventoryItemTrigger { UnitName = "a" }, api => api.TriggingUnit.Name),
-                On("use", new UnitUseItemTrigger(), api => api.TriggingItemTemplate == sword),
-                On("a.use", new SpecifyUnitUseItemTrigger { UnitName = "a" }, api => api.TriggingUnit.Name),
+                On("inv", new UnitGotInventoryItemTrigger(), isSword),
+                OnUnit("a.inv", new SpecifyUnitGotInventoryItemTrigger { UnitName = "a" }),
+                On("lost", new UnitLostInventoryItemTrigger(), isSword),
+                OnUnit("a.lost", new SpecifyUnitLostInventoryItemTrigger { UnitName = "a" }),
+                On("use", new UnitUseItemTrigger(), isSword),
+                OnUnit("a.use", new SpecifyUnitUseItemTrigger { UnitName = "a" }),
             };
             var scene = new EditorScene(new TemplateManager(), events);
             var a = new InstanceUnit("a", 1);
@@ -73,7 +75,7 @@ namespace CommonAI.Tests
             scene.Start();
             a.pickItem(item);
             Assert.Empty(scene.Items);
-            Assert.Equal(new[] { "try:3", "a.got:3", "got:True" }, mLog);
+            Assert.Equal(new[] { "try:True", "a.got:3", "got:True" }, mLog);
 
             mLog.Clear();
             a.removeInventoryItem(sword, 1);
