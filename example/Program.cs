@@ -55,6 +55,14 @@ class Program
             move.move(10, 100, out result);
         }
         Console.WriteLine("moving: a reached ({0}, {1})", a.X, a.Y);
+        var walk = new MoveTurnPos(c, false);
+        walk.Start(-2, 5, null);
+        int moves = 1;
+        while (!walk.move(10, 100, out result))
+        {
+            moves++;
+        }
+        Console.WriteLine("moving: c walked straight to ({0}, {1}) in {2} moves", c.X, c.Y, moves);
 
         scene.Start();
         scene.GetEvent("timer").OnActionBegin += Print;
