@@ -98,11 +98,12 @@ namespace CommonAI.Zone.Instance
                 if (OnUnitActivated != null)
                     OnUnitActivated(this, u);
             }
+            units = mUnits.ToArray();
             foreach (var flag in mFlags.Values)
             {
                 var region = flag as ZoneRegion;
                 if (region != null)
-                    region.Update(mUnits.ToArray());
+                    region.Update(units);
             }
             foreach (var u in mUnits)
             {
