@@ -238,7 +238,7 @@ namespace CommonAI.Zone.ZoneEditor.EventTrigger
             }
             else
             {
-                ZoneAPI.AddTimeDelayMS(mData.DelayTimeMS, delegate(TimeTaskMS TimeTaskMS) {
+                ZoneAPI.AddTimeDelayMS(mData.DelayTimeMS, delegate(TimeTaskMS task) {
                     Run();
                 });
             }
