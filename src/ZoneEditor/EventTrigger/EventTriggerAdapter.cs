@@ -162,8 +162,7 @@ namespace CommonAI.Zone.ZoneEditor.EventTrigger
             {
                 try
                 {
-                    T t = (T)mLocalVarMap[key];
-                    return t;
+                    return (T)mLocalVarMap[key];
                 }
                 catch (System.Exception)
                 {
